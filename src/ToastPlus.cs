@@ -1,0 +1,79 @@
+using UnityEngine;
+using TMPro;
+
+/// <summary>
+/// Static calls go through the singleton set in Start. Calling before any instance has started
+/// throws, and with several instances the last one started wins.
+/// </summary>
+public class ToastPlus : MonoBehaviour
+{
+    private bool ShowMessagePanel, ShowToastPanel;
+    private float MessageTimer, MessageInterval, ToastTimer, ToastInterval;
+    public GameObject MessagePanel;
+    public GameObject ToastPanel;
+
+    private static ToastPlus singleton;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        singleton = this;
+
+        ShowMessagePanel = false;
+        ShowToastPanel = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (ShowMessagePanel)
+        {
+            MessageTimer += Time.deltaTime;
+
+            // The timer is not reset when a new message arrives. For example, if a 3 s message is
+            // replaced after 2 s with another 3 s message, the panel hides 1 s later.
+            if (MessageTimer >= MessageInterval && ShowMessagePanel)
+            {
+                ShowMessagePanel = false;
+                MessageTimer = 0;
+            }
+        }
+
+        if (ShowToastPanel)
+        {
+            ToastTimer += Time.deltaTime;
+
+            if (ToastTimer >= ToastInterval && ShowToastPanel)
+            {
+                ShowToastPanel = false;
+                ToastTimer = 0;
+            }
+            
+        }
+
+        // Active state is forced from the flags every frame, so activating a panel elsewhere is
+        // undone on the next frame.
+        MessagePanel.SetActive(ShowMessagePanel);
+        ToastPanel.SetActive(ShowToastPanel);
+    }
+
+    public static void ShowMessage(string header, string message, float interval)
+    {
+        singleton.ShowMessagePanel = true;
+        singleton.MessageInterval = interval;
+        Transform tmp = singleton.MessagePanel.transform;
+
+        tmp.GetChild(0).GetComponent<TextMeshProUGUI>().text = header;
+        tmp.GetChild(1).GetComponent<TextMeshProUGUI>().text = message;
+    }
+
+    public static void ShowToast(string message, float interval)
+    {
+        singleton.ShowToastPanel = true;
+        singleton.ToastInterval = interval;
+        Transform tmp = singleton.ToastPanel.transform;
+
+        tmp.GetComponent<Animator>().SetBool("In", true);
+        tmp.GetChild(0).GetComponent<TextMeshProUGUI>().text = message;
+    }
+}
