@@ -67,6 +67,7 @@ public class Menu : MonoBehaviour
             // shorter than 2.
             lang = template.Language.ToLower().Substring(0, 2);
             lr.language = lang; //Change Language to Matching ones
+            lr.load("menu");
         }
         // A missing file also shows a "Keine Files" toast, once for each GetSaveGameData call.
         if (GetSaveGameData() == null)

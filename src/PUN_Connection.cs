@@ -21,9 +21,9 @@ public class PUN_Connection : MonoBehaviourPunCallbacks
     public TextMeshProUGUI Me;
     public TextMeshProUGUI Opponent;
 
-    private Player OpponentPlayer;
+    private Photon.Realtime.Player OpponentPlayer;
 
-    private Player MePlayer;
+    private Photon.Realtime.Player MePlayer;
 
     private void Start()
     {
@@ -67,13 +67,13 @@ public class PUN_Connection : MonoBehaviourPunCallbacks
         }
     }
 
-    public override void OnPlayerEnteredRoom(Player newPlayer)
+    public override void OnPlayerEnteredRoom(Photon.Realtime.Player newPlayer)
     {
         OpponentPlayer = newPlayer;
         Opponent.text = OpponentPlayer.NickName;
     }
 
-    public override void OnMasterClientSwitched(Player newMasterClient)
+    public override void OnMasterClientSwitched(Photon.Realtime.Player newMasterClient)
     {
         // The toast only appears when the local player becomes the new host.
         if (newMasterClient.NickName.Equals(PhotonNetwork.NickName))
@@ -121,7 +121,7 @@ public class PUN_Connection : MonoBehaviourPunCallbacks
         Toast.makeToast("Room \"" + PhotonNetwork.CurrentRoom.Name + "\" created successfully.");
     }
 
-    public override void OnPlayerLeftRoom(Player otherPlayer)
+    public override void OnPlayerLeftRoom(Photon.Realtime.Player otherPlayer)
     {
         Toast.makeToast("Opponent has left the game");
     }

@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The scenes in build order, each built as its scene file would hold it: the objects, names,
+/// children and Inspector wiring that the scripts use. Sprites are blank placeholders with a name.
+/// </summary>
+public static class Scenes
+{
+    public static void AddAll()
+    {
+        Engine.AddScene("Menu", MenuScene);
+    }
+
+    private static GameObject Make(string name, Transform parent = null)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go;
+    }
+
+    private static T Add<T>(string name, Transform parent = null) where T : Component, new() => Make(name, parent).AddComponent<T>();
+
+    private static Button Button(string name, Transform parent, Action tap, string label = "")
+    {
+        Button button = Add<Button>(name, parent);
+        Add<TextMeshProUGUI>("label", button.transform).text = label;
+        button.onClick.AddListener(tap);
+        return button;
+    }
+
+    private static TextAsset English() =>
+        new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Languages", "en.txt"))) { name = "en" };
+
+    /// <summary>Made first in each scene, so that its Start runs before any script shows a toast.</summary>
+    private static void Toasts()
+    {
+        ToastPlus toast = Add<ToastPlus>("ToastPlus");
+        toast.MessagePanel = Make("MessagePanel", toast.transform);
+        Add<TextMeshProUGUI>("header", toast.MessagePanel.transform);
+        Add<TextMeshProUGUI>("message", toast.MessagePanel.transform);
+        toast.ToastPanel = Add<Animator>("ToastPanel", toast.transform).gameObject;
+        Add<TextMeshProUGUI>("text", toast.ToastPanel.transform);
+    }
+
+    private static void MenuScene()
+    {
+        Toasts();
+        Add<ScreenshotMaker>("ScreenshotMaker");
+
+        Menu menu = Add<Menu>("Menu");
+        menu.gameObject.AddComponent<LanguageReader>().Files = new[] { English() };
+        menu.Main = Make("Main");
+        Button("start_button", menu.Main.transform, () => menu.ChangeScene(1), "Start");
+        Button("options_button", menu.Main.transform, menu.ToOption, "Options");
+        Button("credits_button", menu.Main.transform, menu.ToCredits, "Credits");
+        menu.Option = Make("Option");
+        menu.UsernameField = Add<TextMeshProUGUI>("o_username_textfield", menu.Option.transform);
+        menu.PlaceholderField = Add<TextMeshProUGUI>("o_username_inputfield_placeholder", menu.Option.transform);
+        Button("o_save_button", menu.Option.transform, menu.SaveGameData, "Save");
+        Button("o_back_button", menu.Option.transform, menu.ToMenu, "Back");
+        menu.Credits = Make("Credits");
+        Button("c_back_button", menu.Credits.transform, menu.ToMenu, "Back");
+        menu.NamePopUp = Make("NamePopUp");
+        menu.UsernamePopupField = Add<TextMeshProUGUI>("popup_username_textfield", menu.NamePopUp.transform);
+        Button("popup_save_button", menu.NamePopUp.transform, menu.SaveGameDataPopup, "Save").gameObject.AddComponent<IgnoreUiRaycastWhenInactive>();
+        menu.SplashImage = Make("SplashImage");
+
+        Image splash = Add<Image>("Splash");
+        splash.sprite = new Sprite { name = "Splash" };
+        splash.gameObject.AddComponent<SplashController>();
+        Add<Image>("SplashLogo", splash.transform).sprite = new Sprite { name = "Logo" };
+        Add<AdScript>("AdScript");
+        PlayGameScript games = Add<PlayGameScript>("PlayGameScript");
+        Button("leaderboard_button", games.transform, games.ShowLeaderBoard, "Leaderboard");
+        Button("achievements_button", games.transform, games.ShowAchievements, "Achievements");
+    }
+}
