@@ -13,17 +13,20 @@ public static class Game
 {
     static Game() => Scenes.AddAll();
 
-    /// <summary>Loads the scene with its own data folder; SSP.txt holds the nickname when one is given.</summary>
+    /// <summary>The save file of the test's own data folder.</summary>
+    public static string Save { get; private set; }
+
+    /// <summary>Loads the scene with a new data folder, whose SSP.txt holds the nickname when one is given; gives what it prints.</summary>
     public static string Start(int scene, string nickname = null)
     {
         string folder = Directory.CreateTempSubdirectory().FullName;
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+        Save = Path.Combine(folder, "SSP.txt");
         if (nickname != null)
         {
-            File.WriteAllText(Path.Combine(folder, "SSP.txt"), $"{{\"Nickname\":\"{nickname}\",\"Language\":\"en\"}}");
+            File.WriteAllText(Save, $"{{\"Nickname\":\"{nickname}\",\"Language\":\"en\"}}");
         }
-        Run("scene " + scene);
-        return folder;
+        return Run("scene " + scene);
     }
 
     /// <summary>Runs the commands and gives what they print.</summary>

@@ -7,13 +7,13 @@ public class MenuTests
     [Fact]
     public void FirstStartSavesTheNicknameFromThePopup()
     {
-        string folder = Game.Start(0);
+        Game.Start(0);
         Assert.Contains("ToastPanel/text: Keine Files", Game.Show());
         Game.Run("click popup_save_button");
-        Assert.False(File.Exists(Path.Combine(folder, "SSP.txt")));
+        Assert.False(File.Exists(Game.Save));
 
         Game.Run("type popup_username_textfield Anna", "click popup_save_button");
-        Assert.Equal("{\"Nickname\":\"Anna\",\"Language\":\"en\"}", File.ReadAllText(Path.Combine(folder, "SSP.txt")));
+        Assert.Equal("{\"Nickname\":\"Anna\",\"Language\":\"en\"}", File.ReadAllText(Game.Save));
         Assert.True(Game.Active("Main"));
         Assert.False(Game.Active("NamePopUp"));
     }
@@ -21,15 +21,15 @@ public class MenuTests
     [Fact]
     public void OptionsSaveANicknameOfTwoOrMoreCharacters()
     {
-        string folder = Game.Start(0, "Anna");
+        Game.Start(0, "Anna");
         Game.Run("click options_button");
         Assert.Equal("Anna", Game.Text("o_username_textfield"));
         Assert.False(Game.Active("o_username_inputfield_placeholder"));
 
         Game.Run("type o_username_textfield B", "click o_save_button");
-        Assert.Contains("\"Anna\"", File.ReadAllText(Path.Combine(folder, "SSP.txt")));
+        Assert.Contains("\"Anna\"", File.ReadAllText(Game.Save));
         Game.Run("type o_username_textfield Bo", "click o_save_button");
-        Assert.Contains("\"Bo\"", File.ReadAllText(Path.Combine(folder, "SSP.txt")));
+        Assert.Contains("\"Bo\"", File.ReadAllText(Game.Save));
         Assert.True(Game.Active("Main"));
 
         Game.Run("click options_button", "click o_back_button");
