@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +14,8 @@ public static class Scenes
     public static void AddAll()
     {
         Engine.AddScene("Menu", MenuScene);
+        Engine.AddScene("GameCreation", GameCreationScene);
+        Engine.AddScene("RPS", RpsScene);
     }
 
     private static GameObject Make(string name, Transform parent = null)
@@ -24,12 +27,40 @@ public static class Scenes
 
     private static T Add<T>(string name, Transform parent = null) where T : Component, new() => Make(name, parent).AddComponent<T>();
 
-    private static Button Button(string name, Transform parent, Action tap, string label = "")
+    private static Button Button(string name, Transform parent, Action tap = null, string label = null)
     {
         Button button = Add<Button>(name, parent);
-        Add<TextMeshProUGUI>("label", button.transform).text = label;
-        button.onClick.AddListener(tap);
+        if (label != null)
+        {
+            Add<TextMeshProUGUI>("label", button.transform).text = label;
+        }
+        if (tap != null)
+        {
+            button.onClick.AddListener(tap);
+        }
         return button;
+    }
+
+    /// <summary>A button with a label, kept out of the scene as a prefab.</summary>
+    private static Button ButtonPrefab()
+    {
+        Button prefab = Button("ButtonPrefab", null, null, "");
+        Engine.Prefab(prefab.gameObject);
+        return prefab;
+    }
+
+    /// <summary>The Rock, Paper and Scissors buttons, each with an Image whose sprite is named after it; a tap chooses 1, 2 or 3.</summary>
+    private static Transform[] Hands(Action<int> choose)
+    {
+        string[] hands = { "Rock", "Paper", "Scissors" };
+        Transform[] buttons = new Transform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            int choice = i + 1;
+            buttons[i] = Button(hands[i], null, () => choose(choice)).transform;
+            buttons[i].gameObject.AddComponent<Image>().sprite = new Sprite { name = hands[i] };
+        }
+        return buttons;
     }
 
     private static TextAsset English() =>
@@ -77,5 +108,36 @@ public static class Scenes
         PlayGameScript games = Add<PlayGameScript>("PlayGameScript");
         Button("leaderboard_button", games.transform, games.ShowLeaderBoard, "Leaderboard");
         Button("achievements_button", games.transform, games.ShowAchievements, "Achievements");
+    }
+
+    private static void GameCreationScene()
+    {
+        Toasts();
+        PUN_PrepareConnection lobby = Add<PUN_PrepareConnection>("PUN_PrepareConnection");
+        lobby.Dropdown = Add<TMP_Dropdown>("Dropdown");
+        foreach (string mode in new[] { "Rock Paper Scissors (RPS)", "Tic Tac Toe (TTT)", "GC (GC)", "WH (WH)" })
+        {
+            lobby.Dropdown.options.Add(new TMP_Dropdown.OptionData(mode));
+        }
+        lobby.ContentContainer = Make("ContentContainer").transform;
+        lobby.ButtonPrefab = ButtonPrefab().transform;
+        Add<TextMeshProUGUI>("txt_GameName");
+        Button("create_button", null, lobby.CreateRoom, "Create");
+    }
+
+    private static void RpsScene()
+    {
+        Toasts();
+        PUN_Connection connection = Add<PUN_Connection>("PUN_Connection");
+        connection.Me = Add<TextMeshProUGUI>("Me");
+        connection.Opponent = Add<TextMeshProUGUI>("Opponent");
+        RPS rps = Add<PhotonView>("RPS").gameObject.AddComponent<RPS>();
+        rps.WhoWonText = Add<TextMeshProUGUI>("WhoWonText");
+        rps.Me = connection.Me.transform;
+        rps.Opponent = connection.Opponent.transform;
+        rps.ImageMe = Add<Image>("ImageMe");
+        rps.ImageOpponent = Add<Image>("ImageOpponent");
+        rps.ImageMe.color = rps.ImageOpponent.color = new Color(1, 1, 1, 0);
+        Hands(rps.Choose);
     }
 }

@@ -221,6 +221,10 @@ namespace Photon.Pun
         {
             room.players.Remove(player.ActorNumber);
             bool here = room == PhotonNetwork.CurrentRoom && player != PhotonNetwork.LocalPlayer;
+            if (here)
+            {
+                PhotonNetwork.Send(c => c.OnPlayerLeftRoom(player));
+            }
             if (room.players.Count == 0)
             {
                 rooms.Remove(room.Name);
@@ -233,10 +237,6 @@ namespace Photon.Pun
                 {
                     PhotonNetwork.Send(c => c.OnMasterClientSwitched(next));
                 }
-            }
-            if (here)
-            {
-                PhotonNetwork.Send(c => c.OnPlayerLeftRoom(player));
             }
             PhotonNetwork.RoomListChanged();
         }
@@ -258,10 +258,10 @@ namespace Photon.Pun
             }
         }
 
-        /// <summary>Another phone's player leaves its room.</summary>
+        /// <summary>Another phone's player leaves its room; a player of that name in this phone's room goes first.</summary>
         public static void PeerLeave(string nickName)
         {
-            Room room = rooms.Values.First(r => r.players.Values.Any(p => p.NickName == nickName && p != PhotonNetwork.LocalPlayer));
+            Room room = rooms.Values.OrderBy(r => r != PhotonNetwork.CurrentRoom).First(r => r.players.Values.Any(p => p.NickName == nickName && p != PhotonNetwork.LocalPlayer));
             Leave(room, room.players.Values.First(p => p.NickName == nickName && p != PhotonNetwork.LocalPlayer));
         }
 

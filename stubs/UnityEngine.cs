@@ -157,7 +157,7 @@ namespace UnityEngine
         internal static double time;
         private static int frame;
 
-        /// <summary>Called once a frame, after the scripts' Update, by the network stand-ins.</summary>
+        /// <summary>Called once a frame before the scripts' Update, as Unity's FixedUpdate, by the network stand-ins.</summary>
         internal static event Action Tick;
 
         /// <summary>True when the last frame loaded a scene.</summary>
@@ -193,11 +193,11 @@ namespace UnityEngine
                     Send(m, "Start");
                 }
             }
+            Tick?.Invoke();
             foreach (MonoBehaviour m in Running().Where(m => m.started))
             {
                 Send(m, "Update");
             }
-            Tick?.Invoke();
             foreach (var r in routines.ToArray())
             {
                 if (r.frame < frame && time >= r.wake && routines.Remove(r) && r.owner.gameObject.activeInHierarchy)

@@ -58,10 +58,10 @@ public class MenuTests
     public void StartKeepsNicknameAndLanguageAndAsksForScene1()
     {
         Game.Start(0, "Anna");
-        string output = Game.Run("click start_button");
+        Game.Run("click start_button");
         Assert.Equal("Anna", PlayerPrefs.GetString("username"));
         Assert.Equal("en", PlayerPrefs.GetString("lang"));
-        Assert.Contains("Scene '1' couldn't be loaded", output);
+        Assert.True(Game.Active("PUN_PrepareConnection"));
     }
 
     [Fact]
