@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 
 /// <summary>
@@ -16,6 +18,7 @@ public static class Scenes
         Engine.AddScene("Menu", MenuScene);
         Engine.AddScene("GameCreation", GameCreationScene);
         Engine.AddScene("RPS", RpsScene);
+        Engine.AddScene("SchereSteinPapier", SchereSteinPapierScene);
     }
 
     private static GameObject Make(string name, Transform parent = null)
@@ -139,5 +142,66 @@ public static class Scenes
         rps.ImageOpponent = Add<Image>("ImageOpponent");
         rps.ImageMe.color = rps.ImageOpponent.color = new Color(1, 1, 1, 0);
         Hands(rps.Choose);
+    }
+
+    /// <summary>The UNet lobby and game; the match's network objects wait inactive until they are spawned.</summary>
+    private static void SchereSteinPapierScene()
+    {
+        Toasts();
+        NetworkManager manager = Add<NetworkManager>("NetworkManager");
+        manager.playerPrefab = Add<Player>("Player").gameObject;
+        manager.playerPrefab.AddComponent<NetworkIdentity>();
+        Engine.Prefab(manager.playerPrefab);
+        LanguageReader reader = Add<LanguageReader>("LanguageReader");
+        reader.Files = new[] { English() };
+        reader.gameObject.AddComponent<LoadLanguage>();
+        GameSceneUi ui = Add<GameSceneUi>("GameSceneUi");
+        ui.manager = manager;
+        MatchHandler matches = Add<MatchHandler>("MatchHandler");
+        matches.manager = manager;
+        matches.Buttons = new List<Transform>();
+        matches.ButtonPrefab = ButtonPrefab().gameObject;
+        SchereSteinPapier game = Add<SchereSteinPapier>("SchereSteinPapier");
+        game.gameObject.AddComponent<NetworkIdentity>();
+        PlayerManager players = Add<PlayerManager>("PlayerManager");
+        players.gameObject.AddComponent<NetworkIdentity>();
+
+        GameObject list = Make("MatchList");
+        Add<TextMeshProUGUI>("s_availablematches", list.transform);
+        Button("refresh_button", list.transform, matches.RefreshList, "Refresh");
+        matches.ContentContainer = Make("ContentContainer", list.transform).transform;
+        GameObject create = Make("CreateMatch");
+        Add<TextMeshProUGUI>("c_creatematch_text", create.transform);
+        Add<TextMeshProUGUI>("c_matchname", create.transform);
+        matches.MatchName = Add<TextMeshProUGUI>("MatchName", create.transform);
+        matches.MatchPasswort = Add<TextMeshProUGUI>("MatchPasswort", create.transform);
+        ui.MatchErstellenButton = Button("c_creatematch_button", create.transform, matches.CreateMatch).gameObject;
+        ui.MatchErstellenButton.AddComponent<TextMeshProUGUI>();
+
+        GameObject connected = Make("ConnectedPlayer");
+        Make("Frame", connected.transform);
+        Make("Icon", connected.transform);
+        Add<TextMeshProUGUI>("Name", connected.transform);
+        game.Result = Add<TextMeshProUGUI>("Result");
+        game.ImageA = Add<Image>("ImageA");
+        game.ImageB = Add<Image>("ImageB");
+        game.YouAnimator = game.ImageA.gameObject.AddComponent<Animator>();
+        game.HeAnimator = game.ImageB.gameObject.AddComponent<Animator>();
+        game.HideA = Make("HideA").transform;
+        game.HideB = Make("HideB").transform;
+        players.Du = Add<TextMeshProUGUI>("Du");
+        players.Gegner = Add<TextMeshProUGUI>("Gegner");
+        game.ButtonsToDisable = Hands(game.SetSSP);
+        game.Possibilities = new List<Sprite>();
+        foreach (string hand in new[] { "None", "Rock", "Paper", "Scissors" })
+        {
+            game.Possibilities.Add(new Sprite { name = hand });
+        }
+        ui.LeaveMatchCross = matches.LeaveMatch = Button("LeaveMatchCross", null, ui.LeaveGame, "X").gameObject;
+        ui.UIElements = new[] { list, create, Add<TextMeshProUGUI>("cp_versus").gameObject, Add<TextMeshProUGUI>("r_round").gameObject, connected,
+            game.Result.gameObject, game.ImageA.gameObject, game.ImageB.gameObject, game.HideA.gameObject, game.HideB.gameObject,
+            players.Du.gameObject, players.Gegner.gameObject, game.ButtonsToDisable[0].gameObject, game.ButtonsToDisable[1].gameObject, game.ButtonsToDisable[2].gameObject };
+        game.gameObject.SetActive(false);
+        players.gameObject.SetActive(false);
     }
 }
