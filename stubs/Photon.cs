@@ -64,9 +64,7 @@ namespace Photon.Pun
 
     public enum RpcTarget
     {
-        All,
-        Others,
-        MasterClient
+        Others
     }
 
     public class MonoBehaviourPunCallbacks : MonoBehaviour

@@ -117,7 +117,6 @@ namespace UnityEngine.Networking.Match
 {
     public class MatchInfo
     {
-        public ulong networkId { get; internal set; }
     }
 
     public class MatchInfoSnapshot
@@ -139,7 +138,7 @@ namespace UnityEngine.Networking.Match
         {
             MatchInfoSnapshot match = new MatchInfoSnapshot { name = matchName, networkId = ++lastId, maxSize = matchSize, currentSize = 1 };
             matches.Add(match);
-            callback(true, "", new MatchInfo { networkId = match.networkId });
+            callback(true, "", new MatchInfo());
         }
 
         public void ListMatches(int startPageNumber, int resultPageSize, string matchNameFilter, bool filterOutPrivateMatchesFromResults,
@@ -156,7 +155,7 @@ namespace UnityEngine.Networking.Match
                 return;
             }
             match.currentSize++;
-            callback(true, "", new MatchInfo { networkId = netId });
+            callback(true, "", new MatchInfo());
         }
 
         public void DestroyMatch(ulong netId, int requestDomain, Action<bool, string> callback)

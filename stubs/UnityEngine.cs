@@ -29,7 +29,7 @@ namespace UnityEngine
             return original is GameObject ? (T)(Object)clone : (T)(Object)clone.components[source.components.IndexOf((Component)(Object)original)];
         }
 
-        static GameObject Clone(GameObject source, Transform parent)
+        private static GameObject Clone(GameObject source, Transform parent)
         {
             GameObject clone = new GameObject(source.name) { tag = source.tag };
             clone.SetActive(source.activeSelf);
