@@ -89,8 +89,8 @@ public class PUN_Connection : MonoBehaviourPunCallbacks
         // When not yet connected and ready, nothing is created and there is no retry.
         if (PhotonNetwork.IsConnectedAndReady)
         {
-            // Allows up to 4 players even though the games are two-player.
-            RoomOptions roomops = new RoomOptions { IsVisible = true, MaxPlayers = 4, IsOpen = true };
+            // The games are two-player, so the room takes two players.
+            RoomOptions roomops = new RoomOptions { IsVisible = true, MaxPlayers = 2, IsOpen = true };
             ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
             // The mode is also stored as room property "m".
             props.Add("m", RoomMode);
@@ -129,11 +129,9 @@ public class PUN_Connection : MonoBehaviourPunCallbacks
     public override void OnJoinedRoom()
     {
         Toast.makeToast("Room " + PhotonNetwork.CurrentRoom.Name + " joined successfully.");
-        if (PhotonNetwork.CurrentRoom.Players.Count > 0)
+        if (PhotonNetwork.PlayerListOthers.Length > 0)
         {
-            // PlayerList[0] may be the local player, in which case the opponent label shows its
-            // own name.
-            Opponent.text = PhotonNetwork.PlayerList[0].NickName;
+            Opponent.text = PhotonNetwork.PlayerListOthers[0].NickName;
         }
     }
 

@@ -76,8 +76,14 @@ public class PUN_PrepareConnection : MonoBehaviourPunCallbacks
         {
             Destroy(ContentContainer.GetChild(i).gameObject);
         }
-        AvailableRooms.Clear();
+        // The update holds only the rooms that changed, so the saved rooms it leaves out stay.
         foreach (RoomInfo info in roomList)
+        {
+            AvailableRooms[info.Name] = info;
+        }
+        List<RoomInfo> rooms = new List<RoomInfo>(AvailableRooms.Values);
+        AvailableRooms.Clear();
+        foreach (RoomInfo info in rooms)
         {
             // Rooms with no players are left out, so the list only shows rooms someone is in.
             if (info.PlayerCount > 0)

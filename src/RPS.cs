@@ -209,6 +209,12 @@ public class RPS : MonoBehaviour
     [PunRPC]
     private void EnemyChoose(int value)
     {
+        // A 0 means the opponent's reset came first, so this side ends the round as well.
+        if (value == 0 && youchoosen != 0)
+        {
+            youchoosen = 0;
+            StartCoroutine(FadeOut());
+        }
         enemychoosen = value;
     }
 

@@ -108,6 +108,7 @@ namespace Photon.Pun
         public static bool IsConnectedAndReady { get; private set; }
         public static int CountOfRooms => PhotonServer.rooms.Count;
         public static Player[] PlayerList => CurrentRoom.players.Values.OrderBy(p => p.ActorNumber).ToArray();
+        public static Player[] PlayerListOthers => PlayerList.Where(p => p != LocalPlayer).ToArray();
 
         internal static void Send(Action<MonoBehaviourPunCallbacks> callback) => inbox.Enqueue(() =>
         {
@@ -117,12 +118,12 @@ namespace Photon.Pun
             }
         });
 
-        internal static void RoomListChanged()
+        /// <summary>As Photon's lobby does, the list holds only the rooms that changed; a room that went has no players.</summary>
+        internal static void RoomListChanged(List<RoomInfo> changed)
         {
             if (inLobby)
             {
-                List<RoomInfo> list = PhotonServer.rooms.Values.ToList<RoomInfo>();
-                Send(c => c.OnRoomListUpdate(list));
+                Send(c => c.OnRoomListUpdate(changed));
             }
         }
 
@@ -144,7 +145,7 @@ namespace Photon.Pun
         {
             inLobby = true;
             Send(c => c.OnJoinedLobby());
-            RoomListChanged();
+            RoomListChanged(PhotonServer.rooms.Values.ToList<RoomInfo>());
         }
 
         public static void LeaveLobby() => inLobby = false;
@@ -212,7 +213,7 @@ namespace Photon.Pun
                 room.master = player.ActorNumber;
             }
             room.players.Add(player.ActorNumber, player);
-            PhotonNetwork.RoomListChanged();
+            PhotonNetwork.RoomListChanged(new List<RoomInfo> { room });
         }
 
         internal static void Leave(Room room, Player player)
@@ -236,18 +237,23 @@ namespace Photon.Pun
                     PhotonNetwork.Send(c => c.OnMasterClientSwitched(next));
                 }
             }
-            PhotonNetwork.RoomListChanged();
+            PhotonNetwork.RoomListChanged(new List<RoomInfo> { room });
         }
 
-        /// <summary>Another phone's player makes the room (MaxPlayers 4, as the game makes them), or joins it when it is there.</summary>
+        /// <summary>Another phone's player makes the room (MaxPlayers 2, as the game makes them), or joins it when it is there.</summary>
         public static void PeerRoom(string roomName, string nickName) =>
-            PeerJoin(rooms.TryGetValue(roomName, out Room room) ? room : Create(roomName, new RoomOptions { MaxPlayers = 4 }), nickName);
+            PeerJoin(rooms.TryGetValue(roomName, out Room room) ? room : Create(roomName, new RoomOptions { MaxPlayers = 2 }), nickName);
 
         /// <summary>Another phone's player joins this phone's room.</summary>
         public static void PeerEnter(string nickName) => PeerJoin(PhotonNetwork.CurrentRoom, nickName);
 
         private static void PeerJoin(Room room, string nickName)
         {
+            if (room.PlayerCount >= room.MaxPlayers)
+            {
+                Debug.Log($"Photon: {nickName} could not join {room.Name}: Game full");
+                return;
+            }
             Player player = new Player { NickName = nickName };
             Join(room, player);
             if (room == PhotonNetwork.CurrentRoom)

@@ -24,11 +24,16 @@ public class PhotonTests
         Assert.Contains("ToastPanel/text: JoinedLobby", Game.Show());
 
         Game.Run("peer room RPS:Lobby Lia");
-        Assert.Contains("label: RPS:Lobby - 1/4", Game.Show());
-        Game.Run("peer room RPS:Lobby Max");
-        Assert.Contains("label: RPS:Lobby - 2/4", Game.Show());
+        Assert.Contains("label: RPS:Lobby - 1/2", Game.Show());
+        Game.Run("peer room RPS:Other Oli", "peer room RPS:Lobby Max");
+        string shown = Game.Show();
+        Assert.Contains("label: RPS:Lobby - 2/2", shown);
+        Assert.Contains("label: RPS:Other - 1/2", shown);
         Game.Run("peer leave Lia", "peer leave Max");
-        Assert.DoesNotContain("RPS:Lobby", Game.Show());
+        shown = Game.Show();
+        Assert.DoesNotContain("RPS:Lobby", shown);
+        Assert.Contains("label: RPS:Other - 1/2", shown);
+        Game.Run("peer leave Oli");
         Game.Run("key Escape");
         Assert.Contains("ToastPanel/text: Active rooms:" + PhotonNetwork.CountOfRooms, Game.Show());
     }
@@ -43,6 +48,9 @@ public class PhotonTests
         Assert.Equal("Create", PlayerPrefs.GetString("Mode"));
         Assert.Equal("Anna", Game.Text("Me"));
         Assert.Contains("ToastPanel/text: Room \"RPS:Create\" created successfully.", Game.Show());
+        Game.Run("peer enter Bob", "peer enter Carl");
+        Assert.Equal("Bob", Game.Text("Opponent"));
+        Assert.Equal(2, PhotonNetwork.CurrentRoom.PlayerCount);
 
         Game.Run("key Escape", "peer room RPS:Taken Ann", "type txt_GameName Taken", "click create_button", "wait 0.1");
         Assert.Contains("Room creation failed.\nA game with the specified id already exists.", Game.Show());
@@ -54,14 +62,14 @@ public class PhotonTests
     public void TappingAListedRoomJoinsIt()
     {
         Lobby();
-        Game.Run("peer room RPS:Join Ann", "click RPS:Join - 1/4");
+        Game.Run("peer room RPS:Join Ann", "click RPS:Join - 1/2");
         Assert.Equal("Join", PlayerPrefs.GetString("Mode"));
         Assert.Contains("ToastPanel/text: Room RPS:Join joined successfully.", Game.Show());
         Assert.Equal("Ann", Game.Text("Opponent"));
 
         Game.Run("key Escape", "peer room RPS:Gone Gus", "wait 0.1");
         PhotonServer.PeerLeave("Gus");
-        Game.Run("click RPS:Gone - 1/4", "wait 0.1");
+        Game.Run("click RPS:Gone - 1/2", "wait 0.1");
         Assert.Contains("Room joining failed.\nGame does not exist", Game.Show());
     }
 
@@ -69,12 +77,12 @@ public class PhotonTests
     public void PlayersEnteringAndLeavingShowInTheRoom()
     {
         Lobby();
-        Game.Run("peer room RPS:Host Ann", "click RPS:Host - 1/4", "peer enter Bob");
-        Assert.Equal("Bob", Game.Text("Opponent"));
-        Game.Run("peer leave Bob");
+        Game.Run("peer room RPS:Host Ann", "click RPS:Host - 1/2", "peer leave Ann");
         Assert.Contains("Opponent has left the game", Game.Show());
-        Game.Run("peer leave Ann", "wait 0.02");
+        Game.Run("wait 0.02");
         Assert.Contains("ToastPanel/text: New host is: Anna", Game.Show());
+        Game.Run("peer enter Bob");
+        Assert.Equal("Bob", Game.Text("Opponent"));
     }
 
     [Fact]
@@ -90,6 +98,13 @@ public class PhotonTests
         Game.Run("wait 1.5");
         Assert.Equal("Please choose...", Game.Text("WhoWonText"));
         Assert.DoesNotContain("ImageMe: image Rock, alpha 1", Game.Show());
+
+        // The opponent's reset comes first: this side ends the round too.
+        Game.Run("click Paper", "peer rpc Ann EnemyChoose 1", "wait 1.5");
+        Assert.Equal("You won", Game.Text("WhoWonText"));
+        Game.Run("peer rpc Ann EnemyChoose 0", "wait 1.5");
+        Assert.Equal("Please choose...", Game.Text("WhoWonText"));
+        Assert.Equal(0, Object.FindObjectOfType<RPS>().youchoosen);
     }
 
     [Fact]
