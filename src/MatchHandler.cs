@@ -33,10 +33,9 @@ public class MatchHandler : MonoBehaviour
     public GameObject LeaveMatch;
 
     /// <summary>
-    /// Set only by JoinMatch, so CloseMatch on the creating side finds it null and lands in the
-    /// catch.
+    /// The match created or joined here, which CloseMatch destroys; null before either.
     /// </summary>
-    private MatchInfoSnapshot netId;
+    private MatchInfo netId;
 
     public void CloseMatch()
     {
@@ -93,8 +92,12 @@ public class MatchHandler : MonoBehaviour
 
     private void OnCreateMatch(bool success, string extendedInfo, MatchInfo matchInfo)
     {
-        // success is not checked, so a failed create still starts hosting with whatever matchInfo
-        // came back.
+        if (!success)
+        {
+            Toast.makeToast("Could not create the match.");
+            return;
+        }
+        netId = matchInfo;
         manager.StartHost(matchInfo);
         MatchStarted();
         print("Match " + MatchName.text + " was created!");
@@ -142,7 +145,6 @@ public class MatchHandler : MonoBehaviour
     private void JoinMatch(MatchInfoSnapshot match)
     {
         print("Match " + match.name + " joined");
-        netId = match;
         manager.matchMaker.JoinMatch(match.networkId, string.Empty, string.Empty, string.Empty, 0, 0, OnJoinMatch);
     }
 
@@ -150,6 +152,7 @@ public class MatchHandler : MonoBehaviour
     {
         if (success)
         {
+            netId = matchInfo;
             MatchStarted();
             // The UI switches before the client connects, so it shows the match even while the
             // connection is still being made.

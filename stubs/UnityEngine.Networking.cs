@@ -117,6 +117,7 @@ namespace UnityEngine.Networking.Match
 {
     public class MatchInfo
     {
+        public ulong networkId { get; internal set; }
     }
 
     public class MatchInfoSnapshot
@@ -133,12 +134,20 @@ namespace UnityEngine.Networking.Match
         private static readonly List<MatchInfoSnapshot> matches = new List<MatchInfoSnapshot>();
         private static ulong lastId;
 
+        /// <summary>Set by a test's own call: the matchmaker refuses to create matches, as a server that is down.</summary>
+        public static bool Down;
+
         public void CreateMatch(string matchName, uint matchSize, bool matchAdvertise, string matchPassword, string publicClientAddress,
             string privateClientAddress, int eloScoreForMatch, int requestDomain, Action<bool, string, MatchInfo> callback)
         {
+            if (Down)
+            {
+                callback(false, "Matchmaker unavailable", null);
+                return;
+            }
             MatchInfoSnapshot match = new MatchInfoSnapshot { name = matchName, networkId = ++lastId, maxSize = matchSize, currentSize = 1 };
             matches.Add(match);
-            callback(true, "", new MatchInfo());
+            callback(true, "", new MatchInfo { networkId = match.networkId });
         }
 
         public void ListMatches(int startPageNumber, int resultPageSize, string matchNameFilter, bool filterOutPrivateMatchesFromResults,
@@ -155,7 +164,7 @@ namespace UnityEngine.Networking.Match
                 return;
             }
             match.currentSize++;
-            callback(true, "", new MatchInfo());
+            callback(true, "", new MatchInfo { networkId = netId });
         }
 
         public void DestroyMatch(ulong netId, int requestDomain, Action<bool, string> callback)

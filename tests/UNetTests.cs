@@ -33,6 +33,13 @@ public class UNetTests
     public void CreateHostsTheMatchWithTheLocalPlayer()
     {
         Lobby();
+        NetworkMatch.Down = true;
+        Game.Run("type MatchName Downs", "click c_creatematch_button");
+        NetworkMatch.Down = false;
+        Assert.Contains("ToastPanel/text: Could not create the match.", Game.Show());
+        Assert.True(Game.Active("MatchList"));
+        Assert.Null(GameObject.FindWithTag("Local"));
+
         Game.Run("type MatchName abcde", "click c_creatematch_button");
         Assert.True(Game.Active("cp_versus"));
         Assert.False(Game.Active("MatchList"));
@@ -80,11 +87,12 @@ public class UNetTests
     }
 
     [Fact]
-    public void LeavingDestroysTheJoinedMatchButNotTheOneMadeHere()
+    public void LeavingDestroysTheMatchMadeOrJoined()
     {
         Lobby();
         Game.Run("type MatchName Made1", "click c_creatematch_button", "click LeaveMatchCross");
-        Assert.Contains("ToastPanel/text: Match konnte nicht zerstört werden!", Game.Show());
+        Assert.Contains("ToastPanel/text: Match erfolgreich beendet!", Game.Show());
+        Assert.DoesNotContain("label: Made1", Game.Run("click refresh_button", "show"));
 
         Game.Run("peer match Leave", "click refresh_button", "click Leave", "click LeaveMatchCross");
         Assert.Contains("ToastPanel/text: Match erfolgreich beendet!", Game.Show());
