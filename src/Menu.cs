@@ -99,9 +99,13 @@ public class Menu : MonoBehaviour
 
     public void ChangeScene(int index)
     {
+        // template is set only when a save exists, so without one the name popup asks first.
+        if (template == null)
+        {
+            NamePopUp.SetActive(true);
+            return;
+        }
         SceneManager.LoadScene(index);
-        // template is set only when a save exists, so this throws before a nickname has been
-        // saved.
         PlayerPrefs.SetString("username", template.Nickname);
         PlayerPrefs.SetString("lang", template.Language.ToLower());
     }
@@ -145,8 +149,8 @@ public class Menu : MonoBehaviour
 
     public void SaveGameDataPopup()
     {
-        // The popup accepts a single character, while SaveGameData below needs at least two.
-        if (UsernamePopupField.text.Length > 0)
+        // Two characters, as SaveGameData below: an input's text always ends in a zero-width space.
+        if (UsernamePopupField.text.Length > 1)
         {
             template = new PlayerTemplate();
             template.Nickname = UsernamePopupField.text;

@@ -24,12 +24,13 @@ public class SplashController : MonoBehaviour
         {
             if (Timer >= 2f)
             {
-                // Color is a struct, so setting alpha on these copies does not change either
-                // Image.
+                // Color is a struct, so each copy is set back on its Image.
                 var color = GetComponent<Image>().color;
                 color.a = 0f;
+                GetComponent<Image>().color = color;
                 color = transform.GetChild(0).GetComponent<Image>().color;
                 color.a = 0f;
+                transform.GetChild(0).GetComponent<Image>().color = color;
                 readyToLogin = true;
                 Login();
             }
@@ -50,13 +51,13 @@ public class SplashController : MonoBehaviour
             {
                 Debug.Log("You've successfully logged in");
                 Social.ReportProgress("ACHIEVEMENT_ID_PLACEHOLDER", 100, (bool b) => { });
-                // The splash is removed only when sign-in succeeds; after a failure it stays and
-                // readyToLogin blocks any retry.
                 Destroy(transform.gameObject);
             }
             else
             {
                 Debug.Log("Login failed for some reason");
+                // The game goes on without Play Games, so the splash goes too.
+                Destroy(transform.gameObject);
             }
         });
     }

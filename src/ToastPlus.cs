@@ -30,8 +30,6 @@ public class ToastPlus : MonoBehaviour
         {
             MessageTimer += Time.deltaTime;
 
-            // The timer is not reset when a new message arrives. For example, if a 3 s message is
-            // replaced after 2 s with another 3 s message, the panel hides 1 s later.
             if (MessageTimer >= MessageInterval && ShowMessagePanel)
             {
                 ShowMessagePanel = false;
@@ -61,6 +59,7 @@ public class ToastPlus : MonoBehaviour
     {
         singleton.ShowMessagePanel = true;
         singleton.MessageInterval = interval;
+        singleton.MessageTimer = 0;
         Transform tmp = singleton.MessagePanel.transform;
 
         tmp.GetChild(0).GetComponent<TextMeshProUGUI>().text = header;
@@ -71,6 +70,7 @@ public class ToastPlus : MonoBehaviour
     {
         singleton.ShowToastPanel = true;
         singleton.ToastInterval = interval;
+        singleton.ToastTimer = 0;
         Transform tmp = singleton.ToastPanel.transform;
 
         tmp.GetComponent<Animator>().SetBool("In", true);

@@ -1,5 +1,5 @@
 // Stand-in for Google Play Games (GooglePlayGames), a sign-in service that is not rebuilt: its
-// sign-in always succeeds, and it prints what it is asked to show and the achievements it unlocks.
+// sign-in succeeds unless a test has set SignInFails, and it prints what it is asked to show and the achievements it unlocks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,6 +14,9 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled { get; set; }
 
+        /// <summary>Set by a test's own call: sign-in fails, as without a network.</summary>
+        public static bool SignInFails;
+
         public ILocalUser localUser => this;
 
         public static PlayGamesPlatform Activate()
@@ -25,8 +28,8 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            Debug.Log("Play Games: signed in");
-            callback(true);
+            Debug.Log(SignInFails ? "Play Games: sign-in failed" : "Play Games: signed in");
+            callback(!SignInFails);
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)

@@ -11,6 +11,9 @@ public class MenuTests
         Assert.Contains("ToastPanel/text: Keine Files", Game.Show());
         Game.Run("click popup_save_button");
         Assert.False(File.Exists(Game.Save));
+        Assert.DoesNotContain("Exception", Game.Run("click options_button", "click o_back_button", "click start_button"));
+        Assert.True(Game.Active("NamePopUp"));
+        Assert.False(Game.Active("PUN_PrepareConnection"));
 
         Game.Run("type popup_username_textfield Anna", "click popup_save_button");
         Assert.Equal("{\"Nickname\":\"Anna\",\"Language\":\"en\"}", File.ReadAllText(Game.Save));

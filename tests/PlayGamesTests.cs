@@ -16,6 +16,13 @@ public class PlayGamesTests
         Assert.IsType<PlayGamesPlatform>(Social.Active);
         Assert.False(Game.Active("Splash"));
         Assert.Contains("ACHIEVEMENT_ID_PLACEHOLDER", Game.Run("click achievements_button"));
+
+        PlayGamesPlatform.SignInFails = true;
+        Game.Start(0, "Anna");
+        string output = Game.Run("wait 2.1");
+        PlayGamesPlatform.SignInFails = false;
+        Assert.Contains("Login failed for some reason", output);
+        Assert.False(Game.Active("Splash"));
     }
 
     [Fact]
