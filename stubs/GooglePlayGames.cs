@@ -1,5 +1,6 @@
 // Stand-in for Google Play Games (GooglePlayGames), a sign-in service that is not rebuilt: its
-// sign-in succeeds unless a test has set SignInFails, and it prints what it is asked to show and the achievements it unlocks.
+// sign-in succeeds unless a test has set SignInFails, and it prints what it is asked to show and
+// the achievements it unlocks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

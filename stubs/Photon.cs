@@ -51,7 +51,6 @@ namespace Photon.Realtime
 
     public class Room : RoomInfo
     {
-        public Dictionary<int, Player> Players => players;
     }
 }
 
@@ -107,8 +106,7 @@ namespace Photon.Pun
         public static Room CurrentRoom { get; private set; }
         public static bool IsConnectedAndReady { get; private set; }
         public static int CountOfRooms => PhotonServer.rooms.Count;
-        public static Player[] PlayerList => CurrentRoom.players.Values.OrderBy(p => p.ActorNumber).ToArray();
-        public static Player[] PlayerListOthers => PlayerList.Where(p => p != LocalPlayer).ToArray();
+        public static Player[] PlayerListOthers => CurrentRoom.players.Values.Where(p => p != LocalPlayer).OrderBy(p => p.ActorNumber).ToArray();
 
         internal static void Send(Action<MonoBehaviourPunCallbacks> callback) => inbox.Enqueue(() =>
         {
