@@ -35,7 +35,7 @@ public class MatchHandler : MonoBehaviour
     /// <summary>
     /// The match created or joined here, which CloseMatch destroys; null before either.
     /// </summary>
-    private MatchInfo netId;
+    private MatchInfo currentMatch;
 
     public void CloseMatch()
     {
@@ -43,7 +43,7 @@ public class MatchHandler : MonoBehaviour
         {
             // The success toast follows the call, not OnMatchDestroy, so it shows even if the
             // server later rejects the destroy.
-            manager.matchMaker.DestroyMatch(netId.networkId, 0, OnMatchDestroy);
+            manager.matchMaker.DestroyMatch(currentMatch.networkId, 0, OnMatchDestroy);
             Toast.makeToast("Match erfolgreich beendet!");
         }
         catch (Exception)
@@ -97,7 +97,7 @@ public class MatchHandler : MonoBehaviour
             Toast.makeToast("Could not create the match.");
             return;
         }
-        netId = matchInfo;
+        currentMatch = matchInfo;
         manager.StartHost(matchInfo);
         MatchStarted();
         print("Match " + MatchName.text + " was created!");
@@ -112,21 +112,14 @@ public class MatchHandler : MonoBehaviour
         {
             if (matches.Count != 0)
             {
-                // Keys are just list positions, so values come back in the same order as matches.
-                Dictionary<int, MatchInfoSnapshot> TempDictionary = new Dictionary<int, MatchInfoSnapshot>();
-                for (int i = 0; i < matches.Count; i++)
+                foreach (MatchInfoSnapshot match in matches)
                 {
-                    TempDictionary.Add(i, matches[i]);
-                }
-
-                foreach (MatchInfoSnapshot _Match in TempDictionary.Values)
-                {
-                    Transform Object = Instantiate(ButtonPrefab, ContentContainer).transform;
-                    Object.GetChild(0).GetComponent<TextMeshProUGUI>().text = _Match.name;
+                    Transform button = Instantiate(ButtonPrefab, ContentContainer).transform;
+                    button.GetChild(0).GetComponent<TextMeshProUGUI>().text = match.name;
                     // Each lambda captures its own loop variable, so every button joins its own
                     // match.
-                    Object.GetComponent<Button>().onClick.AddListener(() => JoinMatch(_Match));
-                    Buttons.Add(Object);
+                    button.GetComponent<Button>().onClick.AddListener(() => JoinMatch(match));
+                    Buttons.Add(button);
                 }
             }
             else
@@ -152,7 +145,7 @@ public class MatchHandler : MonoBehaviour
     {
         if (success)
         {
-            netId = matchInfo;
+            currentMatch = matchInfo;
             MatchStarted();
             // The UI switches before the client connects, so it shows the match even while the
             // connection is still being made.
@@ -212,9 +205,8 @@ public class MatchHandler : MonoBehaviour
 
     private void MatchStarted()
     {
-        // Needs a GameSceneUi in the scene, or gsui is null and StartMatch throws.
-        GameSceneUi gsui = FindObjectOfType<GameSceneUi>();
-        gsui.StartMatch();
+        // Needs a GameSceneUi in the scene, or this throws.
+        FindObjectOfType<GameSceneUi>().StartMatch();
         LeaveMatch.SetActive(true);
     }
 
