@@ -156,8 +156,7 @@ public class Menu : MonoBehaviour
             template.Nickname = UsernamePopupField.text;
             template.Language = "en";
 
-            string jsonstr = JsonUtility.ToJson(template);
-            File.WriteAllText(path, jsonstr);
+            File.WriteAllText(path, JsonUtility.ToJson(template));
             ToMenu();
         }
     }
@@ -171,8 +170,7 @@ public class Menu : MonoBehaviour
             // Language is reset to "en" on every save, so any other language is overwritten.
             template.Language = "en";
 
-            string jsonstr = JsonUtility.ToJson(template);
-            File.WriteAllText(path, jsonstr);
+            File.WriteAllText(path, JsonUtility.ToJson(template));
             ToMenu();
         }
     }
@@ -182,8 +180,7 @@ public class Menu : MonoBehaviour
         if (File.Exists(path))
         {
             // Reads the file on every call; callers often call this twice in a row.
-            PlayerTemplate loadtemplate = JsonUtility.FromJson<PlayerTemplate>(File.ReadAllText(path));
-            return loadtemplate;
+            return JsonUtility.FromJson<PlayerTemplate>(File.ReadAllText(path));
         }
         else
         {

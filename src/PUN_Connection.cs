@@ -153,8 +153,7 @@ public class PUN_Connection : MonoBehaviourPunCallbacks
     {
         if (File.Exists(path))
         {
-            PlayerTemplate template = JsonUtility.FromJson<PlayerTemplate>(File.ReadAllText(path));
-            return template;
+            return JsonUtility.FromJson<PlayerTemplate>(File.ReadAllText(path));
         }
         else
         {

@@ -89,9 +89,8 @@ public class PUN_PrepareConnection : MonoBehaviourPunCallbacks
             if (info.PlayerCount > 0)
             {
                 AvailableRooms.Add(info.Name, info);
-                string temptxt = (info.Name + " - " + info.PlayerCount + "/" + info.MaxPlayers);
                 Transform t = Instantiate(ButtonPrefab, Vector3.zero, Quaternion.identity, ContentContainer);
-                t.GetChild(0).GetComponent<TextMeshProUGUI>().text = temptxt;
+                t.GetChild(0).GetComponent<TextMeshProUGUI>().text = info.Name + " - " + info.PlayerCount + "/" + info.MaxPlayers;
 
                 // info is the foreach variable, so each button keeps its own room.
                 t.GetComponent<Button>().onClick.AddListener(() => Join(info));
