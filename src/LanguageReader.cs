@@ -35,8 +35,8 @@ public class LanguageReader : MonoBehaviour
 
         for (int i = 0; i < Files[index].text.Split('\n').Length; i++)
         {
-            string old = Files[index].text.Split('\n')[i];
-            string[] parts = old.Split('\t');
+            string line = Files[index].text.Split('\n')[i];
+            string[] parts = line.Split('\t');
             // Lines need a key and a text separated by a tab. Blank lines and lines without a tab
             // are skipped.
             if (parts.Length < 2)

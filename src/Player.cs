@@ -85,11 +85,11 @@ public class Player : NetworkBehaviour
         Index = index;
     }
 
-    public void SendName(string name, string s)
+    public void SendName(string name, string side)
     {
         // Only "l" and "s" do anything.
-        if(s == "l") { CmdSendNameL(name); }
-        if(s == "s") { RpcSendNameS(name); }
+        if(side == "l") { CmdSendNameL(name); }
+        if(side == "s") { RpcSendNameS(name); }
     }
 
     [Command]

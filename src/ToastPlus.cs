@@ -60,10 +60,10 @@ public class ToastPlus : MonoBehaviour
         singleton.ShowMessagePanel = true;
         singleton.MessageInterval = interval;
         singleton.MessageTimer = 0;
-        Transform tmp = singleton.MessagePanel.transform;
+        Transform panel = singleton.MessagePanel.transform;
 
-        tmp.GetChild(0).GetComponent<TextMeshProUGUI>().text = header;
-        tmp.GetChild(1).GetComponent<TextMeshProUGUI>().text = message;
+        panel.GetChild(0).GetComponent<TextMeshProUGUI>().text = header;
+        panel.GetChild(1).GetComponent<TextMeshProUGUI>().text = message;
     }
 
     public static void ShowToast(string message, float interval)
@@ -71,9 +71,9 @@ public class ToastPlus : MonoBehaviour
         singleton.ShowToastPanel = true;
         singleton.ToastInterval = interval;
         singleton.ToastTimer = 0;
-        Transform tmp = singleton.ToastPanel.transform;
+        Transform panel = singleton.ToastPanel.transform;
 
-        tmp.GetComponent<Animator>().SetBool("In", true);
-        tmp.GetChild(0).GetComponent<TextMeshProUGUI>().text = message;
+        panel.GetComponent<Animator>().SetBool("In", true);
+        panel.GetChild(0).GetComponent<TextMeshProUGUI>().text = message;
     }
 }
