@@ -128,14 +128,14 @@ public class SchereSteinPapier : NetworkBehaviour
     }
 
     /// <summary>
-    /// 0 clears both flags, 1 sets unhide, and 2 sets hide. Both animators always get the same
-    /// values, and any other state changes nothing.
+    /// Idle clears both flags, Unhide sets unhide, and Hide sets hide. Both animators always get the
+    /// same values.
     /// </summary>
-    void Animate(int state)
+    void Animate(BlendState state)
     {
         switch (state)
         {
-            case 0:
+            case BlendState.Idle:
                 YouAnimator.SetBool("hide", false);
                 HeAnimator.SetBool("hide", false);
 
@@ -143,7 +143,7 @@ public class SchereSteinPapier : NetworkBehaviour
                HeAnimator.SetBool("unhide", false);
                 break;
 
-            case 1:
+            case BlendState.Unhide:
                 YouAnimator.SetBool("hide", false);
                 HeAnimator.SetBool("hide", false);
 
@@ -151,7 +151,7 @@ public class SchereSteinPapier : NetworkBehaviour
                 HeAnimator.SetBool("unhide", true);
                 break;
 
-            case 2:
+            case BlendState.Hide:
                 YouAnimator.SetBool("hide", true);
                 HeAnimator.SetBool("hide", true);
 
@@ -301,15 +301,15 @@ public class SchereSteinPapier : NetworkBehaviour
 
         if (blendState == BlendState.Idle)
         {
-            Animate(0);
+            Animate(BlendState.Idle);
         }
         if (blendState == BlendState.Unhide)
         {
-            Animate(1);
+            Animate(BlendState.Unhide);
         }
         if (blendState == BlendState.Hide)
         {
-            Animate(2);
+            Animate(BlendState.Hide);
         }
 
         Unhide();

@@ -22,7 +22,7 @@ public class SplashController : MonoBehaviour
     {
         if (!readyToLogin)
         {
-            if (Timer >= 2f)
+            if (Timer >= Interval)
             {
                 // Color is a struct, so each copy is set back on its Image.
                 var color = GetComponent<Image>().color;
