@@ -21,10 +21,10 @@ public class AdScript : MonoBehaviour
         #endregion
 
         // Full screen width at the standard banner height, 50 dp.
-        AdSize adaptiveSize = new AdSize(AdSize.FullWidth, AdSize.Banner.Height);
+        AdSize adSize = new AdSize(AdSize.FullWidth, AdSize.Banner.Height);
 
         // Create a full-width banner at the bottom of the screen
-        this.bannerView = new BannerView(adUnitId, adaptiveSize, AdPosition.Bottom);
+        this.bannerView = new BannerView(adUnitId, adSize, AdPosition.Bottom);
 
         // Create an empty ad request
         AdRequest request = new AdRequest.Builder().Build();
